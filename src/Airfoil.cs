@@ -29,9 +29,8 @@ public class Airfoil : MonoBehaviour
         Debug.DrawRay(transform.position, transform.up * lift, Color.cyan);
         Debug.DrawRay(transform.position, transform.forward * -drag, Color.red);
 
-        // Both forces are applied along transform.forward, not the directions drawn by the debug
-        // rays above.
-        rb.AddForceAtPosition(transform.forward * lift, transform.position);
-        rb.AddForceAtPosition(transform.forward * drag, transform.position);
+        // Applied in the directions drawn by the debug rays above.
+        rb.AddForceAtPosition(transform.up * lift, transform.position);
+        rb.AddForceAtPosition(transform.forward * -drag, transform.position);
     }
 }

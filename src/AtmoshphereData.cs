@@ -4,8 +4,8 @@ public static class AtmoshphereData
 {
     public static float GetDensity(float altitude)
     {
-        // Altitude is ignored and 0 returned; callers use the fixed density field instead.
-        return 0f;
+        // Standard atmosphere troposphere: temperature falls 6.5 K per km from 288.15 K.
+        return 1.225f * (float)System.Math.Pow(1f - 0.0065f * altitude / 288.15f, 4.2559f);
     }
 
     /// <summary>

@@ -27,9 +27,9 @@ public class CameraController : MonoBehaviour
         if(yAxis != 0f)
         {
             Vector3 angles = transform.localEulerAngles;
-            // Clamped to plus or minus range.x, but localEulerAngles reads back in 0 to 360, so
-            // leftward turns land at the upper bound instead of a negative value.
-            angles.y = Mathf.Clamp(angles.y + yAxis * sensitivity * Time.deltaTime, -range.x, range.x);
+            // localEulerAngles reads back in 0 to 360, so the angle is read as signed before it is
+            // clamped to plus or minus range.x.
+            angles.y = Mathf.Clamp(Mathf.DeltaAngle(0f, angles.y) + yAxis * sensitivity * Time.deltaTime, -range.x, range.x);
             transform.localEulerAngles = angles;
         }
 
@@ -39,7 +39,7 @@ public class CameraController : MonoBehaviour
         if(yAxis != 0f)
         {
             Vector3 angles = transform.localEulerAngles;
-            angles.x = Mathf.Clamp(angles.x + yAxis * sensitivity * Time.deltaTime, -range.y, range.y);
+            angles.x = Mathf.Clamp(Mathf.DeltaAngle(0f, angles.x) + yAxis * sensitivity * Time.deltaTime, -range.y, range.y);
             transform.localEulerAngles = angles;
         }
     }

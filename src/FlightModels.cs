@@ -1,0 +1,4 @@
+public enum FlightModels
+{
+    model1
+}
