@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -32,7 +33,7 @@ while ((line = Console.ReadLine()) != null)
 
     Transform aircraft = Array.Find(UnityEngine.Object.FindObjectsOfType<Aircraft>(), a => a.hasAuthority).transform;
     Vector3 attitude = aircraft.rotation.eulerAngles;
-    Console.WriteLine($"--- {Time.time:f0} s, holding '{string.Join(" ", Input.keys)}{(Input.buttons.Count > 0 ? " Fire2" : "")}'");
+    Console.WriteLine($"--- {Time.time:f0} s, holding '{string.Join(" ", Input.keys.Select(k => k.ToString()).Concat(Input.buttons))}'");
     Console.WriteLine(GameObject.Find("DebugDisplay").GetComponent<Text>().text);
     Console.WriteLine($"View: pitch {Mathf.DeltaAngle(0f, attitude.x):f0}, roll {Mathf.DeltaAngle(0f, attitude.z):f0}, heading {attitude.y:f0}, flaps {-Mathf.DeltaAngle(0f, aircraft.Find("PortWing").Find("Flap").localEulerAngles.x):f0} deg, exhaust {(aircraft.Find("ExhaustL").GetComponent<ParticleSystem>().isPlaying ? "on" : "off")}");
     var needles = new List<string>();
