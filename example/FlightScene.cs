@@ -68,8 +68,9 @@ public static class FlightScene
 
         GameObject gear = Child(root, "NoseGear", new Vector3(0f, -1f, 1.5f));
         gear.AddComponent<WheelCollider>();
-        gear.AddComponent<DebugLandingGear>().skidEffect = Child(gear, "Skid", new Vector3(0f, -0.3f, 0f)).AddComponent<ParticleSystem>();
-        gear.GetComponent<DebugLandingGear>().hasBrake = true;
+        DebugLandingGear landingGear = gear.AddComponent<DebugLandingGear>();
+        landingGear.skidEffect = Child(gear, "Skid", new Vector3(0f, -0.3f, 0f)).AddComponent<ParticleSystem>();
+        landingGear.hasBrake = true;
 
         root.AddComponent<Cannon>()
             .Set("projectile", Body("Shell")).Set("casing", Body("Casing")).Set("muzzleVelocity", 800f).Set("rateOfFire", 600f)

@@ -159,7 +159,7 @@ namespace UnityEngine
     public class Camera : Component
     {
         /// <summary>The camera tagged MainCamera.</summary>
-        public static Camera main => GameObject.all.Where(g => g.live && g.tag == "MainCamera").Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null);
+        public static Camera main => Engine.Live<Camera>().FirstOrDefault(c => c.tag == "MainCamera");
     }
 
     public struct Keyframe
