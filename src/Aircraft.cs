@@ -72,10 +72,10 @@ public class Aircraft : NetworkBehaviour
         GameObject cam = new GameObject("camera");
         cam.AddComponent<Camera>();
         Vector3 offset = new Vector3(0f, 10f, -30f);
-        Quaternion rot = new Quaternion(0, 0, 0, 0);
-        // The template camera is cloned as a child of this aircraft at a fixed offset from
-        // SpawnPosition3, then the template is destroyed so only the child camera remains.
-        Instantiate(cam, GameObject.Find("SpawnPosition3").transform.position + offset, rot, transform);
+        Quaternion rot = Quaternion.identity;
+        // The template camera is cloned as a child of this aircraft at a fixed offset from it,
+        // then the template is destroyed so only the child camera remains.
+        Instantiate(cam, transform.position + offset, rot, transform);
         Destroy(cam);
     }
 

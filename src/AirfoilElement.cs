@@ -60,7 +60,7 @@ public class AirfoilElement : MonoBehaviour
             // strip never reaches tipChord.
             section.meanChord = Mathf.Lerp(rootChord, tipChord, i / (float)numSections);
             // Shifts the centre a quarter chord forward in local space, where forces are applied.
-            section.center += transform.forward * section.meanChord * 0.25f;
+            section.center += Vector3.forward * section.meanChord * 0.25f;
 
             // A strip counts only when it lies strictly inside the range; strips touching an edge
             // are excluded.
@@ -113,7 +113,7 @@ public class AirfoilElement : MonoBehaviour
 
             // Lift direction is up, flipped by which side of the control-rotated up axis the
             // velocity lies on.
-            Vector3 liftDirection = Mathf.Sign(Vector3.Dot(rigidbody.velocity, (Quaternion.Euler(transform.right * -controlAngle) * transform.up))) * transform.up;
+            Vector3 liftDirection = Mathf.Sign(Vector3.Dot(rigidbody.velocity, (Quaternion.AngleAxis(-controlAngle, transform.right) * transform.up))) * transform.up;
             Vector3 dragDirection = Mathf.Sign(Vector3.Dot(transform.forward, rigidbody.velocity)) * -transform.forward;
 
             float Lift = Aerodynamics.CalculateAeroForce(rootCl.Evaluate(angle) * lcs, sections[i].meanChord * sectionLength, AtmoshphereData.density, v);

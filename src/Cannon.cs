@@ -56,9 +56,8 @@ public class Cannon : MonoBehaviour
 
             // Projectile
             Rigidbody shell = Instantiate(projectile, muzzleEffect.transform.position, Quaternion.identity).GetComponent<Rigidbody>();
-            // The shell gets the aircraft's velocity plus muzzle velocity as a single impulse, so
-            // its speed also depends on its own mass.
-            shell.AddForce(rigidbody.velocity + transform.forward * muzzleVelocity, ForceMode.Impulse);
+            // The shell gets the aircraft's velocity plus muzzle velocity, whatever its mass.
+            shell.AddForce(rigidbody.velocity + transform.forward * muzzleVelocity, ForceMode.VelocityChange);
      
             cooldown = cyclic;
             remainingRounds -= 1;

@@ -75,10 +75,10 @@ public class DebugLandingGear : MonoBehaviour
 
         if(wheel.isGrounded && wheel.GetGroundHit(out hit))
         {
-            // && binds tighter than ||, so the isPlaying check only guards the sideways-slip case.
-            if(Mathf.Abs(hit.forwardSlip) > 0.9f || Mathf.Abs(hit.sidewaysSlip) > 1f && !skidEffect.isPlaying)
+            if(Mathf.Abs(hit.forwardSlip) > 0.9f || Mathf.Abs(hit.sidewaysSlip) > 1f)
             {
-                skidEffect.Play();
+                if(!skidEffect.isPlaying)
+                    skidEffect.Play();
             }
             else if(skidEffect.isPlaying)
             {

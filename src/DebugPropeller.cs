@@ -27,8 +27,7 @@ public class DebugPropeller : MonoBehaviour
             throttle = Mathf.Clamp(throttle - Time.deltaTime, 0f, 1f);
         }
 
-        // Spin is per frame, not scaled by time, so speed depends on frame rate.
-        mesh.Rotate(Vector3.forward * throttle * 1000f);
+        mesh.Rotate(Vector3.forward * throttle * 1000f * Time.deltaTime);
     }
 
     void FixedUpdate()

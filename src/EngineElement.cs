@@ -65,6 +65,7 @@ public class EngineElement : MonoBehaviour
     {
         throttle = 0f;
         source2.Stop();
+        source2.clip = null;
         source1.clip = stopSound;
         source1.loop = false;
         source1.Play();

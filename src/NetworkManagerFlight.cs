@@ -76,6 +76,7 @@ public class NetworkManagerFlight : NetworkManager
     /// 
     public override void OnServerDisconnect(NetworkConnection conn)
     {
+        base.OnServerDisconnect(conn);
     }
 }
 

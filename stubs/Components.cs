@@ -7,7 +7,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force, Impulse }
+    public enum ForceMode { Force, Impulse, VelocityChange }
 
     /// <summary>
     /// The physics step integrates velocity and position from the forces and gravity, and rotation
@@ -34,6 +34,10 @@ namespace UnityEngine
             if (mode == ForceMode.Impulse)
             {
                 velocity += f / mass;
+            }
+            else if (mode == ForceMode.VelocityChange)
+            {
+                velocity += f;
             }
             else
             {

@@ -62,6 +62,7 @@ namespace Mirror
     public class NetworkManager : MonoBehaviour
     {
         public GameObject playerPrefab;
+        NetworkConnection clientConnection;
 
         /// <summary>The connections that have a player.</summary>
         public int numPlayers => NetworkServer.connections.Count(c => c.player != null);
@@ -79,7 +80,12 @@ namespace Mirror
             NetworkServer.manager.OnServerAddPlayer(conn);
         }
 
-        public virtual void OnServerDisconnect(NetworkConnection conn) { }
+        /// <summary>Destroys the player of the connection that left.</summary>
+        public virtual void OnServerDisconnect(NetworkConnection conn)
+        {
+            Destroy(conn.player);
+            conn.player = null;
+        }
 
         /// <summary>Starts a new server, then this machine's own client connects to it.</summary>
         public void StartHost()
@@ -96,8 +102,16 @@ namespace Mirror
         public void StartClient()
         {
             NetworkConnection conn = new NetworkConnection();
+            clientConnection = conn;
             NetworkServer.connections.Add(conn);
             OnClientConnect(conn);
+        }
+
+        /// <summary>This client leaves the server.</summary>
+        public void StopClient()
+        {
+            NetworkServer.connections.Remove(clientConnection);
+            NetworkServer.manager.OnServerDisconnect(clientConnection);
         }
     }
 }

@@ -23,7 +23,9 @@ public class AircraftTests : EngineTest
         float airspeed = Vector3.Dot(own.GetComponent<Rigidbody>().velocity, own.transform.forward);
         Assert.True(airspeed > 0.5f, "airspeed " + airspeed);
         Assert.StartsWith("Airspeed: " + (airspeed * 2.23693629f).ToString("f0") + "mph\n", GameObject.Find("DebugDisplay").GetComponent<Text>().text);
-        Assert.NotNull(own.transform.Find("camera(Clone)"));
+        Transform camera = own.transform.Find("camera(Clone)");
+        Near(new Vector3(0f, 10f, -30f), camera.localPosition);
+        Assert.Equal(Quaternion.identity, camera.localRotation);
         Assert.NotEqual(0f, GameObject.Find("VertSpeed Needle").transform.localEulerAngles.z);
 
         Assert.Equal(0.5f, throttle.GetValue(copy));
@@ -37,9 +39,11 @@ public class AircraftTests : EngineTest
     {
         NetworkManagerFlight host = FlightScene.Build();
         host.StartHost();
+        NetworkManagerFlight[] clients = new NetworkManagerFlight[3];
         for (int i = 0; i < 3; i++)
         {
-            new GameObject("Client").AddComponent<NetworkManagerFlight>().StartClient();
+            clients[i] = new GameObject("Client").AddComponent<NetworkManagerFlight>();
+            clients[i].StartClient();
         }
 
         Aircraft[] aircraft = Object.FindObjectsOfType<Aircraft>();
@@ -50,6 +54,10 @@ public class AircraftTests : EngineTest
             Near(host.spawnPositions[i].position, aircraft[i].transform.position);
         }
         Assert.Equal(new[] { true, false, false }, aircraft.Select(a => a.hasAuthority));
+
+        clients[0].StopClient();
+        Assert.Equal(new[] { aircraft[0], aircraft[2] }, Object.FindObjectsOfType<Aircraft>());
+        Assert.Equal(2, host.numPlayers);
     }
 
     static AirfoilElement Wing(Rigidbody body)
@@ -93,17 +101,23 @@ public class AircraftTests : EngineTest
     [Fact]
     public void WingSimulateAppliesOneMoreStepAndGizmosShowTheSections()
     {
-        Rigidbody body = Body(new Vector3(0f, 0f, 20f));
+        // Turned to face +x, the wing runs along +z with each centre a quarter chord ahead.
+        Rigidbody body = Body(new Vector3(20f, 0f, 0f));
+        body.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
         AirfoilElement wing = Wing(body);
         Engine.DrawGizmos();
-        Assert.Equal(4, Drawn("wire sphere", Color.cyan).Length);
+        Gizmos.Shape[] centres = Drawn("wire sphere", Color.cyan);
+        for (int i = 0; i < 4; i++)
+        {
+            Near(new Vector3(0.25f, 0f, i + 0.5f), centres[i].from);
+        }
         Assert.Single(Drawn("line", Color.blue));
         Assert.Single(Drawn("line", Color.green));
 
         // Along the chord: no lift, and 4 sections of 0.1 * 245 N drag, applied twice in the step.
         wing.Simulate();
         Engine.Frame();
-        Assert.Equal(20f - 2f * 98f * 0.02f, body.velocity.z, 3);
+        Assert.Equal(20f - 2f * 98f * 0.02f, body.velocity.x, 3);
     }
 
     [Fact]
@@ -185,6 +199,15 @@ public class AircraftTests : EngineTest
         float speed = body.velocity.z;
         Hold(0.2f);
         Assert.Equal(speed, body.velocity.z);
+
+        // Stopped at idle and started again, the low layer plays once more.
+        for (int i = 0; i < 3; i++)
+        {
+            Hold(0.02f, KeyCode.P);
+            Hold(0.6f);
+        }
+        Assert.Same(low, sources[1].clip);
+        Assert.True(sources[1].isPlaying);
     }
 
     [Fact]
@@ -262,7 +285,9 @@ public class AircraftTests : EngineTest
     {
         Rigidbody body = Body(new Vector3(0f, 0f, 50f));
         GameObject shell = Engine.Prefab(new GameObject("Shell"));
-        shell.AddComponent<Rigidbody>().useGravity = false;
+        Rigidbody shellBody = shell.AddComponent<Rigidbody>();
+        shellBody.useGravity = false;
+        shellBody.mass = 2f;
         Cannon cannon = body.gameObject.AddComponent<Cannon>().Set("projectile", shell).Set("muzzleVelocity", 800f)
             .Set("rateOfFire", 600f).Set("muzzleEffect", On<ParticleSystem>(body)).Set("firingSound", new AudioClip(0.1f))
             .Set("recoil", 100f).Set("capacity", 5);
