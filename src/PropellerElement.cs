@@ -21,8 +21,8 @@ public class PropellerElement : MonoBehaviour
     public void ApplyThrust(float rpm) {
 
         float vel = Vector3.Dot(transform.forward, rigidbody.velocity);
-		// rpm*rpm/9000000 is (rpm/3000)^2, so maxRPM gives 1 and 1500 rpm gives 0.25.
-		thrust = rpm * rpm/9000000 * Ct.Evaluate(vel / maxVel) * maxThrust;
+		// Thrust scales with (rpm/maxRPM)^2, so maxRPM gives 1 and 1500 rpm gives 0.25.
+		thrust = rpm * rpm/(maxRPM * maxRPM) * Ct.Evaluate(vel / maxVel) * maxThrust;
         // Applying at this element's position lets off-centre elements also produce torque.
         rigidbody.AddForceAtPosition(transform.forward * thrust, transform.position);
    
