@@ -178,7 +178,7 @@ public class Aircraft : NetworkBehaviour
         Transform proppeler = transform.Find("proppeler");
 
         // Propeller
-        float thrust = throttle * maxThrust * 1f;
+        float thrust = throttle * maxThrust;
         Debug.LogError(throttle);
         proppeler.Rotate(new Vector3(0, throttle * 50f, 0f), Space.World);
 
