@@ -30,41 +30,41 @@ public class FlyStubInput : MonoBehaviour
         }
 
         if (Input.GetKey(KeyCode.DownArrow)) {
-            Vector3 rb = new Vector3(-1.0f, 0.0f, 0.0f);
+            Vector3 axis = new Vector3(-1.0f, 0.0f, 0.0f);
             // Inside FixedUpdate Time.deltaTime returns the fixed step, so turns scale like the
             // moves.
-            Quaternion diffrot = Quaternion.Euler(rb * Time.deltaTime * speed);
+            Quaternion diffrot = Quaternion.Euler(axis * Time.deltaTime * speed);
             // Multiplying on the right applies the turn in local space, so pitch follows the
             // current attitude.
             myRb.MoveRotation(myRb.rotation * diffrot);
         }
 
         if (Input.GetKey(KeyCode.UpArrow)) {
-            Vector3 rb = new Vector3(1.0f, 0f, 0.0f );
-            Quaternion diffrot = Quaternion.Euler(rb * Time.deltaTime * speed);
+            Vector3 axis = new Vector3(1.0f, 0f, 0.0f );
+            Quaternion diffrot = Quaternion.Euler(axis * Time.deltaTime * speed);
             myRb.MoveRotation(myRb.rotation * diffrot);
         }
         if (Input.GetKey(KeyCode.A)) {
-            Vector3 rb = new Vector3(0.0f, -1f, 0.0f);
-            Quaternion diffrot = Quaternion.Euler(rb * Time.deltaTime * speed);
+            Vector3 axis = new Vector3(0.0f, -1f, 0.0f);
+            Quaternion diffrot = Quaternion.Euler(axis * Time.deltaTime * speed);
             myRb.MoveRotation(myRb.rotation * diffrot);
         }
 
         if (Input.GetKey(KeyCode.D)) {
-            Vector3 rb = new Vector3(0.0f, 1f, 0.0f);
-            Quaternion diffrot = Quaternion.Euler(rb * Time.deltaTime * speed);
+            Vector3 axis = new Vector3(0.0f, 1f, 0.0f);
+            Quaternion diffrot = Quaternion.Euler(axis * Time.deltaTime * speed);
             myRb.MoveRotation(myRb.rotation * diffrot);
         }
 
         if (Input.GetKey(KeyCode.LeftArrow)) {
-            Vector3 rb = new Vector3(0.0f, 0.0f, 1f);
-            Quaternion diffrot = Quaternion.Euler(rb * Time.deltaTime * speed);
+            Vector3 axis = new Vector3(0.0f, 0.0f, 1f);
+            Quaternion diffrot = Quaternion.Euler(axis * Time.deltaTime * speed);
             myRb.MoveRotation(myRb.rotation * diffrot);
         }
 
         if (Input.GetKey(KeyCode.RightArrow)) {
-            Vector3 rb = new Vector3(0.0f, 0.0f, -1f);
-            Quaternion diffrot = Quaternion.Euler(rb * Time.deltaTime * speed);
+            Vector3 axis = new Vector3(0.0f, 0.0f, -1f);
+            Quaternion diffrot = Quaternion.Euler(axis * Time.deltaTime * speed);
             myRb.MoveRotation(myRb.rotation * diffrot);        
         }
     }
