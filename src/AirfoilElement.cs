@@ -77,7 +77,7 @@ public class AirfoilElement : MonoBehaviour
     {
 
         // Only the forward component of velocity feeds dynamic pressure, already squared.
-        float v = Vector3.Project(rigidbody.velocity, transform.forward).sqrMagnitude;
+        float sqrV = Vector3.Project(rigidbody.velocity, transform.forward).sqrMagnitude;
         // Angle between forward and velocity projected onto the plane normal to right, in degrees
         // 0 to 180, so it carries no sign.
         float aoa = Vector3.Angle(transform.forward, Vector3.ProjectOnPlane(rigidbody.velocity, transform.right)); // Angle of attack
@@ -116,8 +116,8 @@ public class AirfoilElement : MonoBehaviour
             Vector3 liftDirection = Mathf.Sign(Vector3.Dot(rigidbody.velocity, (Quaternion.AngleAxis(-controlAngle, transform.right) * transform.up))) * transform.up;
             Vector3 dragDirection = Mathf.Sign(Vector3.Dot(transform.forward, rigidbody.velocity)) * -transform.forward;
 
-            float Lift = Aerodynamics.CalculateAeroForce(rootCl.Evaluate(angle) * lcs, sections[i].meanChord * sectionLength, AtmoshphereData.density, v);
-            float Drag = Aerodynamics.CalculateAeroForce(rootCd.Evaluate(angle) * dcs, sections[i].meanChord * sectionLength, AtmoshphereData.density, v);
+            float Lift = Aerodynamics.CalculateAeroForce(rootCl.Evaluate(angle) * lcs, sections[i].meanChord * sectionLength, AtmoshphereData.density, sqrV);
+            float Drag = Aerodynamics.CalculateAeroForce(rootCd.Evaluate(angle) * dcs, sections[i].meanChord * sectionLength, AtmoshphereData.density, sqrV);
 
             // Lift is applied against liftDirection.
             Vector3 liftFinal = -liftDirection * Lift;
